@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Button_TutorialHandler : MonoBehaviour {
 	[HideInInspector]
-	public GameObject _receiver;
+	public static GameObject _receiver;
 
 
 	/// <summary>

@@ -114,11 +114,12 @@ public class CameraMotion : MonoBehaviour
 	public void Gyroscope_Stop()
 	{
 		gyro.enabled = false;
+		gyro_Started = false;
 		
 		// Re-attaches the scene root to the camera and restores the pose saved in Start.
 		_sceneRoot.transform.parent = transform;
 		_sceneRoot.transform.localPosition = _position;
-		_sceneRoot.transform.rotation = _rotation;
+		_sceneRoot.transform.localRotation = _rotation;
 	}
 	
 	public void Gyroscope_Play()

@@ -66,7 +66,7 @@ public class UDTSetUpTarget : MonoBehaviour
 		if (frameQuality == ImageTargetBuilder.FrameQuality.FRAME_QUALITY_LOW || frameQuality == ImageTargetBuilder.FrameQuality.FRAME_QUALITY_NONE)
 		{
 			lbl_instruction.text = French_Settings.is_French ? lbl_instruction_1_fr : lbl_instruction_1;
-			
+			StartCoroutine(ResetLabelAfterDelay(3f));
 		}
 		else
 		{

@@ -21,7 +21,7 @@ public class UI_BrokenPCManager : UI_ExperienceRoot {
 
 	/// <summary>
 	/// Static, so the dismissed state survives reloading this UI. Level events and lost-tracking
-	/// hints stay silent until it is set.
+	/// hints read UI_PointCloudManager's flag, which the tutorial sets, and stay silent until it is set.
 	/// </summary>
 	[HideInInspector]
 	public static bool has_TutorialBeenDismissed = false;
@@ -136,7 +136,7 @@ public class UI_BrokenPCManager : UI_ExperienceRoot {
 		if(sliderVertical != null){
 			sliderVertical.sliderValue = 0.5f;
 			rotationVertical.SendMessage("ResetRotation", SendMessageOptions.DontRequireReceiver);
-			rotationVertical.SetActive(false);
+			rotationVerticalSlider.SetActive(false);
 		}
 
 		labl_Text.text = (French_Settings.is_French) ? fr_text_step1 : text_step1;
@@ -235,7 +235,7 @@ public class UI_BrokenPCManager : UI_ExperienceRoot {
 	}
 
 	private void ShowLostTracking() {
-		if(has_TutorialBeenDismissed && hasStarted && !PreviewDisplay.previewVisible && hasLocked)
+		if(UI_PointCloudManager.has_TutorialBeenDismissed && hasStarted && !PreviewDisplay.previewVisible && hasLocked)
 			_PopUp_Controller.Show_LostTrackingInstructions();
 	}
 
@@ -320,14 +320,14 @@ public class UI_BrokenPCManager : UI_ExperienceRoot {
 		if(Mathf.Abs(zPos) < 0.2f && Mathf.Abs(xPos) < 0.1f){
 			if(!becameLevel){
 				becameLevel = true;
-				if(has_TutorialBeenDismissed)
+				if(UI_PointCloudManager.has_TutorialBeenDismissed)
 					gameObject.BroadcastMessage("OnDeviceBecameLevel", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		else{
 			if(becameLevel){
 				becameLevel = false;
-				if(has_TutorialBeenDismissed)
+				if(UI_PointCloudManager.has_TutorialBeenDismissed)
 					gameObject.BroadcastMessage("OnDeviceBecameUnlevel", SendMessageOptions.DontRequireReceiver);
 			}
 		}

@@ -78,6 +78,7 @@ public class UI_ExperienceRoot : MonoBehaviour {
 		Debug.Log("Activating UI");
 
 		Enable_Listener();
+		Button_TutorialHandler._receiver = gameObject;
 
 		if(is_French && prefab_Tutorial_fr != null)
 			Instantiate(prefab_Tutorial_fr);

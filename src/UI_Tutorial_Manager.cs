@@ -31,10 +31,6 @@ public class UI_Tutorial_Manager : MonoBehaviour {
 		// Only the first step indicator starts checked.
 		foreach(UICheckbox electron in slider_Counter) electron.isChecked = false;
 		slider_Counter[0].isChecked = true;
-	
-		// Cleared on every Start, so the first-pass rules apply again each time the tutorial
-		// opens.
-		UI_PointCloudManager.has_TutorialBeenDismissed = false;
 	}
 
 	/// <summary>

@@ -71,6 +71,7 @@ public class VideoPlayback : MonoBehaviour {
 	}
 
 	public void PlayPreview () {
+		Handheld.PlayFullScreenMovie(ScreenRecorder.instance.videoFileName, Color.black, FullScreenMovieControlMode.Full);
 	}
 	
 	void HidePlayButton() {
