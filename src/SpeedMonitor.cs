@@ -54,7 +54,7 @@ public class SpeedMonitor : MonoBehaviour {
 		if(PointCloudBehaviour.State == pointcloud_state.POINTCLOUD_STATE_TRACK ||
 		   PointCloudBehaviour.State == pointcloud_state.POINTCLOUD_STATE_ACCEPT ||
 		   PointCloudBehaviour.State == pointcloud_state.POINTCLOUD_STATE_INITED)  {
-			ActivityIndicator.ShowError(_Warning);
+			ActivityIndicator.ShowError(French_Settings.is_French ? _frWarning : _Warning);
 			Invoke("HideIndicator", 1);
 		}
 	}

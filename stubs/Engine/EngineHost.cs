@@ -298,7 +298,7 @@ namespace UnityEngine
 			copy.activeSelfFlag = true;
 			copy.transform.localPosition = source.transform.position;
 			copy.transform.localRotation = source.transform.rotation;
-			foreach (KeyValuePair<Object, Object> pair in map.Where(p => p.Key is Component).ToList())
+			foreach (KeyValuePair<Object, Object> pair in map.Where(p => p.Key is Component && !(p.Key is Transform)).ToList())
 			{
 				foreach (FieldInfo f in Fields(pair.Key.GetType()))
 				{
