@@ -133,11 +133,9 @@ public class CaptureTests : SceneTest
 		Android_UI_Share android = Add<Android_UI_Share>(Obj("AndroidShare"), "screenshotButton", gyroCapture, "shareButton", Obj("GyroShare"));
 		Run();
 		Assert.False(capture.activeSelf || videoCapture.activeSelf || shareButton.activeSelf || gyroCapture.activeSelf);
-		PointCloudBehaviour.State = pointcloud_state.POINTCLOUD_STATE_TRACK;
-		EngineHost.Frame();
+		Tracking(Track);
 		Assert.True(capture.activeSelf && videoCapture.activeSelf && gyroCapture.activeSelf);
-		PointCloudBehaviour.State = pointcloud_state.POINTCLOUD_STATE_IDLE;
-		EngineHost.Frame();
+		Tracking(Idle);
 		Assert.False(capture.activeSelf || gyroCapture.activeSelf);
 
 		share.ButtonAction_PhotoCamera();
@@ -156,8 +154,8 @@ public class CaptureTests : SceneTest
 		Action<string> onSuccess = t => succeeded = t, onFailure = t => failed = t;
 		NativeSharing.SharedSuccess += onSuccess;
 		NativeSharing.SharedFailed += onFailure;
-		NativeSharing.Instance.gameObject.SendMessage("Action_Succeeded", "mail");
-		NativeSharing.Instance.gameObject.SendMessage("Action_Failed", "sms");
+		NativeSharing.Instance.gameObject.SendMessage("Action_Succeeded", "mail", SendMessageOptions.RequireReceiver);
+		NativeSharing.Instance.gameObject.SendMessage("Action_Failed", "sms", SendMessageOptions.RequireReceiver);
 		NativeSharing.SharedSuccess -= onSuccess;
 		NativeSharing.SharedFailed -= onFailure;
 		Assert.Equal(new[] { "mail", "sms" }, new[] { succeeded, failed });
@@ -172,15 +170,12 @@ public class CaptureTests : SceneTest
 		Recording();
 		Run();
 		share.forceHideUI = true;
-		PointCloudBehaviour.State = pointcloud_state.POINTCLOUD_STATE_TRACK;
-		EngineHost.Frame();
+		Tracking(Track);
 		Assert.False(capture.activeSelf);
 		share.forceHideUI = false;
 		display.ShowPreview(new Texture2D(1, 1));
-		PointCloudBehaviour.State = pointcloud_state.POINTCLOUD_STATE_IDLE;
-		EngineHost.Frame();
-		PointCloudBehaviour.State = pointcloud_state.POINTCLOUD_STATE_TRACK;
-		EngineHost.Frame();
+		Tracking(Idle);
+		Tracking(Track);
 		Assert.False(capture.activeSelf);
 		display.ClosePreview();
 

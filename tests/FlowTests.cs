@@ -60,14 +60,6 @@ public class FlowTests : SceneTest
 		return manager;
 	}
 
-	private static void Tracking(pointcloud_state state, int frames = 1)
-	{
-		PointCloudBehaviour.State = state;
-		EngineHost.Frames(frames);
-	}
-
-	private const pointcloud_state Track = pointcloud_state.POINTCLOUD_STATE_TRACK, Idle = pointcloud_state.POINTCLOUD_STATE_IDLE;
-
 	[Fact]
 	public void Job08_LevelIndicatorMovesArrowsAndOffersStart()
 	{

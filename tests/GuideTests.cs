@@ -130,7 +130,7 @@ public class GuideTests : SceneTest
 		Send(rotate.GetComponent<RotateObject>(), "SetRotation", 45f);
 		Near(45f, rotate.transform.localEulerAngles.y);
 		Send(rotateVertical.GetComponent<RotateObject>(), "OnSliderChange", 0.75f);
-		Near(new Vector3(0f, -1f, 0f), rotateVertical.transform.forward);
+		Near(new Vector3(0f, -1f, 0f), rotateVertical.transform.rotation * Vector3.forward);
 		DragToMove.locked = RotateObject.locked = PinchToZoom.locked = true;
 		Swipe(new Vector2(600f, 300f), new Vector2(700f, 400f), 4);
 		Pinch(100f, 300f);
@@ -143,8 +143,8 @@ public class GuideTests : SceneTest
 			part.BroadcastMessage(part == position ? "ResetPosition" : part == scale ? "ResetScale" : "ResetRotation", SendMessageOptions.DontRequireReceiver);
 		Near(Vector3.zero, position.transform.position);
 		Near(1f, scale.transform.localScale.x);
-		Near(Vector3.forward, rotate.transform.forward);
-		Near(Vector3.forward, rotateVertical.transform.forward);
+		Near(Vector3.forward, rotate.transform.rotation * Vector3.forward);
+		Near(Vector3.forward, rotateVertical.transform.rotation * Vector3.forward);
 		GameObject model = car.transform.parent.gameObject;
 		model.SendMessage("EnableModel");
 		Assert.True(car.activeSelf && !guideModel.activeSelf);

@@ -180,7 +180,7 @@ public class InterfaceTests : SceneTest
 		MainCamera(Vector3.zero);
 		var monitor = Add<DistanceMonitor>(Obj("Model"), "initialText", "Too close", "initialTextFrench", "Trop près");
 		Add<SpeedMonitor>(Obj("Speed"), "maxAccel", 2f);
-		PointCloudBehaviour.State = pointcloud_state.POINTCLOUD_STATE_TRACK;
+		PointCloudBehaviour.State = Track;
 		EngineHost.userAcceleration = new Vector3(1f, 1f, 1f);
 		Run(2);
 		Assert.True(French_Settings.is_French && fr.activeSelf);
@@ -210,12 +210,11 @@ public class InterfaceTests : SceneTest
 		Assert.True(guideCamera.activeSelf);
 		Assert.False(bar.activeSelf || other.activeSelf);
 		PointCloudBehaviour.drawPoints = true;
-		PointCloudBehaviour.State = pointcloud_state.POINTCLOUD_STATE_TRACK;
-		EngineHost.Frame();
+		Tracking(Track);
 		Assert.True(bar.activeSelf);
 		Assert.False(guideCamera.activeSelf || PointCloudBehaviour.drawPoints);
 		popups.Display_PopUp(0);
-		PointCloudBehaviour.State = pointcloud_state.POINTCLOUD_STATE_IDLE;
+		PointCloudBehaviour.State = Idle;
 		EngineHost.Frames(3);
 		Assert.False(guideCamera.activeSelf);
 		popups.Close_DisplayedPopUp();
@@ -225,8 +224,7 @@ public class InterfaceTests : SceneTest
 
 		popups.Display_PopUp(0);
 		EngineHost.Frame();
-		PointCloudBehaviour.State = pointcloud_state.POINTCLOUD_STATE_TRACK;
-		EngineHost.Frame();
+		Tracking(Track);
 		popups.Close_DisplayedPopUp();
 		EngineHost.Frames(2);
 		Assert.False(guideCamera.activeSelf);

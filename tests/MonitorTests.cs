@@ -45,7 +45,7 @@ public class MonitorTests : SceneTest
 		EngineHost.userAcceleration = new Vector3(0f, -0.3f, 0f);
 		EngineHost.Frames(2);
 		Assert.False(ActivityIndicator.isVisible);
-		PointCloudBehaviour.State = pointcloud_state.POINTCLOUD_STATE_TRACK;
+		PointCloudBehaviour.State = Track;
 		ActivityIndicator.ShowError("Too close");
 		EngineHost.Frames(60);
 		Assert.Equal(new[] { "Too close" }, EngineHost.labels);
@@ -61,7 +61,7 @@ public class MonitorTests : SceneTest
 		monitor = model.GetComponent<DistanceMonitor>();
 		Set(monitor, "distanceThreshold", 1f, "initialAlert", true, "repeatingAlert", true, "initialText", "Too close",
 			"repeatingText", "Back off", "eventReceiver", receiver.gameObject, "scaleTransform", scaler.transform);
-		PointCloudBehaviour.State = pointcloud_state.POINTCLOUD_STATE_TRACK;
+		PointCloudBehaviour.State = Track;
 		Move(1.5f);
 	}
 
@@ -88,8 +88,7 @@ public class MonitorTests : SceneTest
 		Assert.Contains("Back off", EngineHost.labels);
 		Assert.Single(monitor.audio.played);
 		Assert.Equal(1, receiver.count);
-		PointCloudBehaviour.State = pointcloud_state.POINTCLOUD_STATE_IDLE;
-		EngineHost.Frame();
+		Tracking(Idle);
 		Assert.False(ActivityIndicator.isVisible);
 
 		DistanceMonitor.ClearAlerts();

@@ -169,14 +169,14 @@ public class ShowroomTests : SceneTest
 		EngineHost.attitude = Quaternion.Euler(0f, 30f, 0f);
 		Run();
 
-		Near(new Vector3(1f, 0f, 0f), gravity.transform.forward);
-		Near(new Vector3(0f, -1f, -5f).normalized, lookUp.transform.forward);
-		Near(new Vector3(0f, 0f, -1f), lookUpGyro.transform.forward);
+		Near(new Vector3(1f, 0f, 0f), gravity.transform.rotation * Vector3.forward);
+		Near(new Vector3(0f, -1f, -5f).normalized, lookUp.transform.rotation * Vector3.forward);
+		Near(new Vector3(0f, 0f, -1f), lookUpGyro.transform.rotation * Vector3.forward);
 		Near(new Vector3(1f, 0f, 0f), lookUpGyro.transform.up);
 		Transform camParent = gyroCam.transform.parent;
 		Assert.Equal("camParent", camParent.name);
 		Assert.Equal(rig.transform, camParent.parent);
-		Near(new Vector3(0f, -1f, 0f), camParent.forward);
+		Near(new Vector3(0f, -1f, 0f), camParent.rotation * Vector3.forward);
 		Near(new Vector3(1f, 0f, 0f), camParent.up);
 		Quaternion expected = EngineHost.attitude * new Quaternion(0f, 0f, 0.7071f, 0.7071f);
 		Near(expected * Vector3.forward, gyroCam.transform.localRotation * Vector3.forward);

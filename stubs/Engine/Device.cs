@@ -184,7 +184,7 @@ namespace UnityEngine
 	{
 		private readonly string className;
 
-		public AndroidJavaObject(string className) { this.className = className; }
+		internal AndroidJavaObject(string className) { this.className = className; }
 
 		public void Call(string methodName, params object[] args) { Record(methodName, args); }
 

@@ -47,8 +47,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, true) { }
 
 		internal GameObject(string name, bool register)
@@ -105,7 +103,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, false, options); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value, true, options); }
 
 		private void SendMessage(string methodName, object value, bool hasValue, SendMessageOptions options)
@@ -208,7 +205,6 @@ namespace UnityEngine
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		// Reparenting keeps the world pose.
 		public Transform parent
@@ -250,13 +246,13 @@ namespace UnityEngine
 
 		public Transform GetChild(int index) { return children[index]; }
 
-		public Vector3 TransformPoint(Vector3 point)
+		internal Vector3 TransformPoint(Vector3 point)
 		{
 			Vector3 inParent = localPositionValue + localRotationValue * Vector3.Scale(localScaleValue, point);
 			return parentValue == null ? inParent : parentValue.TransformPoint(inParent);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 point)
+		internal Vector3 InverseTransformPoint(Vector3 point)
 		{
 			Vector3 inParent = parentValue == null ? point : parentValue.InverseTransformPoint(point);
 			Vector3 local = Quaternion.Inverse(localRotationValue) * (inParent - localPositionValue);
