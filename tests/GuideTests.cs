@@ -58,6 +58,7 @@ public class GuideTests : SceneTest
 	[Fact]
 	public void Job24_FrameQualityColoursTheMarksAndGatesTheTarget()
 	{
+		Sharing();
 		var builder = Add<UserDefinedTargetBuildingBehaviour>(Obj("Builder"));
 		UISprite[] marks = { Add<UISprite>(Obj("Mark")), Add<UISprite>(Obj("Mark")) };
 		GameObject refresh = Obj("Refresh", null, false), start = Obj("Start"), bar = Obj("TopBar"), hide = Obj("Hide");
@@ -91,7 +92,7 @@ public class GuideTests : SceneTest
 		setUp.ConfirmTarget();
 		Assert.Equal("UserTarget", builder.builtTargetName);
 		Assert.Equal(0.3f, builder.builtTargetWidth);
-		Assert.True(refresh.activeSelf && bar.activeSelf);
+		Assert.True(refresh.activeSelf && bar.activeSelf && capture.activeSelf);
 		Assert.False(label.enabled || start.activeSelf);
 
 		hide.AddComponent<UICheckbox>().isChecked = true;
@@ -99,7 +100,7 @@ public class GuideTests : SceneTest
 		setUp.ResetTarget();
 		EngineHost.Frame();
 		Assert.True(label.enabled && start.activeSelf);
-		Assert.False(refresh.activeSelf || bar.activeSelf || hide.GetComponent<UICheckbox>().isChecked);
+		Assert.False(refresh.activeSelf || bar.activeSelf || capture.activeSelf || hide.GetComponent<UICheckbox>().isChecked);
 		Assert.Equal(Quality.FRAME_QUALITY_MEDIUM, UDTSetUpTarget.frameQuality);
 
 		var finder = Add<UDTViewFinder>(Obj("Finder"), "hashmarks", marks);

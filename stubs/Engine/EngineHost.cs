@@ -118,7 +118,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Destroys the running scene at once, as loading another level does.</summary>
-		public static void LoadLevel(string name)
+		internal static void LoadLevel(string name)
 		{
 			foreach (GameObject o in objects.Where(o => o.transform.parent == null).ToList())
 				DestroyNow(o);
