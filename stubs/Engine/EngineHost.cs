@@ -160,9 +160,7 @@ namespace UnityEngine
 					continue;
 				try
 				{
-					object result = m.Invoke(target, ps.Length == 1 ? new[] { value } : null);
-					if (result is IEnumerator && target is MonoBehaviour)
-						StartCoroutine((MonoBehaviour)target, (IEnumerator)result);
+					m.Invoke(target, ps.Length == 1 ? new[] { value } : null);
 				}
 				catch (TargetInvocationException e)
 				{
