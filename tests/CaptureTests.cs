@@ -36,7 +36,7 @@ public class CaptureTests : SceneTest
 	[Fact]
 	public void Job09_PhotoIsSavedTurnedInPortraitAndPreviewed()
 	{
-		string old = Path.Combine(DataPath, "screenshot1.png");
+		string old = Path.Combine(Application.persistentDataPath, "screenshot1.png");
 		File.WriteAllText(old, "old");
 		EngineHost.screenWidth = 8;
 		EngineHost.screenHeight = 4;
