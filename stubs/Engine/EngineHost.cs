@@ -22,7 +22,7 @@ namespace UnityEngine
 		// Time: a fixed step a frame, so runs repeat exactly.
 		public static float deltaTime = 0.02f;
 		public static float time;
-		public static int frameCount;
+		internal static int frameCount;
 
 		// Screen, sensors and the player.
 		public static int screenWidth = 1280, screenHeight = 720;
