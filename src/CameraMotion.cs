@@ -126,6 +126,7 @@ public class CameraMotion : MonoBehaviour
 	{
 		Debug.Log("Enabling the GYRO : " + gyroAvailable);
 		gyro_Started = true;
+		gyro.enabled = true;
 		
 		Debug.Log("Gyro enabled : " + gyro.enabled);
 

@@ -163,6 +163,7 @@ public class UI_BrokenPCManager : UI_ExperienceRoot {
 
 			carGuide = GameObject.Find("Model");
 		}
+		Share_Manager.Instance.forceHideUI = true;
 
 		anim_Guide.SetActive(false);
 

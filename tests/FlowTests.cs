@@ -169,7 +169,7 @@ public class FlowTests : SceneTest
 		Assert.True(start.activeSelf);
 		manager.UI_StartSlam();
 		Tracking(Track);
-		Assert.True(lockButton.activeSelf && verticalSlider.activeSelf);
+		Assert.True(lockButton.activeSelf && verticalSlider.activeSelf && !capture.activeSelf);
 		manager.LockExperience();
 		Assert.True(car.activeSelf && capture.activeSelf && topBar.activeSelf && DragInScreenSpace.locked);
 

@@ -246,5 +246,8 @@ public class ShowroomTests : SceneTest
 		Near(new Vector3(0f, 0f, 3f), root.transform.localPosition);
 		Near(new Vector3(0f, 45f, 0f), root.transform.localEulerAngles);
 		Near(Quaternion.Euler(20f, 0f, 180f) * Vector3.forward, cam.transform.localRotation * Vector3.forward);
+		motion.Gyroscope_Play();
+		EngineHost.Frame();
+		Near(EngineHost.attitude * Quaternion.Euler(0f, 0f, 180f) * Vector3.forward, cam.transform.localRotation * Vector3.forward);
 	}
 }

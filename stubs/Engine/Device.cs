@@ -94,12 +94,15 @@ namespace UnityEngine
 		public Vector2 position;
 	}
 
+	/// <summary>The phone's gyroscope: a disabled one gives no new gravity or attitude, only what it last read.</summary>
 	public sealed class Gyroscope
 	{
 		public bool enabled;
 		public float updateInterval;
-		public Vector3 gravity { get { return EngineHost.gravity; } }
-		public Quaternion attitude { get { return EngineHost.attitude; } }
+		private Vector3 lastGravity;
+		private Quaternion lastAttitude = Quaternion.identity;
+		public Vector3 gravity { get { if (enabled) lastGravity = EngineHost.gravity; return lastGravity; } }
+		public Quaternion attitude { get { if (enabled) lastAttitude = EngineHost.attitude; return lastAttitude; } }
 		public Vector3 userAcceleration { get { return EngineHost.userAcceleration; } }
 	}
 
