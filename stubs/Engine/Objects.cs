@@ -160,7 +160,7 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public enum Space { World, Self }
+	public enum Space { Self }
 
 	public class Transform : Component
 	{
@@ -270,8 +270,7 @@ namespace UnityEngine
 
 		public void Translate(float x, float y, float z, Space relativeTo)
 		{
-			Vector3 move = new Vector3(x, y, z);
-			position = position + (relativeTo == Space.Self ? rotation * move : move);
+			position = position + rotation * new Vector3(x, y, z);
 		}
 	}
 }
