@@ -136,7 +136,7 @@ public class Android_UI_Share : MonoBehaviour
 	private void onPreviewClosed ()
 	{
 		previewIsVisible = false;
-		set_CaptureButtonTo(true);
+		if (!forceHideUI) set_CaptureButtonTo(true);
 		shareButton.SetActive(false);
 	}
 	#endregion

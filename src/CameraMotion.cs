@@ -36,11 +36,11 @@ public class CameraMotion : MonoBehaviour
 		gmo.transform.parent = parent;
 
 		gyroAvailable = SystemInfo.supportsGyroscope;
+		gyro = Input.gyro;
 
 		if (gyroAvailable)
 		{
 			Input.ResetInputAxes();
-			gyro = Input.gyro;
 			gyro.enabled = true;
 
 			// The orientation is read only once, here. The Z offset corrects the device attitude

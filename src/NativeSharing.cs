@@ -11,7 +11,7 @@ public class NativeSharing : MonoBehaviour
 
     public static readonly string ACTVT_FACEBOOK = "UIActivityTypePostToTwitter";
     public static readonly string ACTVT_WEIBO = "UIActivityTypePostToWeibo";
-    public static readonly string ACTVT_SMS = "UIActivityTypeMessage ";
+    public static readonly string ACTVT_SMS = "UIActivityTypeMessage";
     public static readonly string ACTVT_EMAIL = "UIActivityTypeMail";
     public static readonly string ACTVT_PRINT = "UIActivityTypePrint";
     public static readonly string ACTVT_COPYPASTE = "UIActivityTypeCopyToPasteboard";

@@ -122,6 +122,7 @@ public class PhotoCamera : MonoBehaviour {
             portraitTex.Apply();
 
             bytes = portraitTex.EncodeToPNG();
+            Destroy(portraitTex);
         }
         
         Debug.Log("Writing to: " + _photoPath);

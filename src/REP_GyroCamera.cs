@@ -4,7 +4,7 @@ public class REP_GyroCamera : MonoBehaviour
 {
 	private bool gyroAvailable;
 	private Gyroscope gyro;
-	private Quaternion rotationFix;
+	private Quaternion rotationFix = Quaternion.identity;
     private float compassHeading;
 
 	// Use this for initialization

@@ -152,13 +152,13 @@ public class Share_Manager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Capture buttons return only if tracking is present now; otherwise they wait for the next
-	/// gained event.
+	/// Capture buttons return only if tracking is present now and the UI is not forced hidden;
+	/// otherwise they wait for the next gained event.
 	/// </summary>
 	private void onPreviewClosed() {
 		previewIsVisible = false;
 		
-		if (PointCloudBehaviour.HasTracking())
+		if (PointCloudBehaviour.HasTracking() && !forceHideUI)
 			set_CaptureButtonTo(true);
 		
 		shareButton.SetActive(false);
@@ -190,7 +190,7 @@ public class Share_Manager : MonoBehaviour {
 			NativeSharing.Instance.Share_Picture_WithCaption_AndTitle(PhotoCamera.Instance.photoPath, shareText, string.Empty);
 		else {
 			Debug.Log(ScreenRecorder.instance.videoFileName);
-			NativeSharing.Instance.Share_Video_WithCaption_AndTitle("2014-Lorvitra3.mp4", shareText, " ");
+			NativeSharing.Instance.Share_Video_WithCaption_AndTitle(ScreenRecorder.instance.videoFileName, shareText, " ");
 		}
 	}
 

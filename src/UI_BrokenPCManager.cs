@@ -358,7 +358,7 @@ public class UI_BrokenPCManager : UI_ExperienceRoot {
 	private void OnDeviceBecameUnlevel(){
 		if(hasStarted)
 			return;
-		labl_Text.text = "LINE UP WITH REAR DRIVER'S SIDE WHEEL & STAY LEVEL";
+		labl_Text.text = (is_French) ? fr_text_step1 : text_step1;
 		btn_Start.SetActive(false);
 	}
 

@@ -169,7 +169,7 @@ public class UI_ExperienceRoot : MonoBehaviour {
 	#region BUTTON_CALLBACKS
 
 	public virtual void Button_Tutorial() {
-		Instantiate((is_French) ? prefab_Tutorial_fr : prefab_Tutorial);
+		Instantiate((is_French && prefab_Tutorial_fr != null) ? prefab_Tutorial_fr : prefab_Tutorial);
 	}
 
 

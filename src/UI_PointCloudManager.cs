@@ -156,6 +156,7 @@ public class UI_PointCloudManager : UI_ExperienceRoot {
 		lock_Button.SetActive(false);
 
 		UI_GyroGroup.SetActive(true);
+		becameLevel = false;
 
 		if(sliderVertical != null) {
 			sliderVertical.sliderValue = 0.5f;

@@ -15,4 +15,8 @@ public class VideoBG : MonoBehaviour {
 
 		gameObject.renderer.material.mainTexture = videoTexture;
 	}
+
+	void OnDestroy(){
+		videoTexture.Stop();
+	}
 }

@@ -55,6 +55,8 @@ public class VideoPlayback : MonoBehaviour {
 			
 		yield return new WaitForEndOfFrame();
 		
+        if(previewTex != null)
+            Destroy(previewTex);
         previewTex = new Texture2D(Screen.width, Screen.height);
         previewTex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
         previewTex.Apply();

@@ -235,11 +235,14 @@ public class InterfaceTests : SceneTest
 	{
 		Environment.SetEnvironmentVariable("LANG", "fr_FR.UTF-8");
 		GameObject prefab = Obj("Tutorial", null, false), prefabFrench = Obj("TutorialFr", null, false), guideCamera = Obj("GuideCamera");
-		Add<UI_ExperienceRoot>(Obj("GroundUI"), "experienceLevelName", "Ground", "_camera_Root", guideCamera, "prefab_Tutorial", prefab, "prefab_Tutorial_fr", prefabFrench);
+		var root = Add<UI_ExperienceRoot>(Obj("GroundUI"), "experienceLevelName", "Ground", "_camera_Root", guideCamera, "prefab_Tutorial", prefab, "prefab_Tutorial_fr", prefabFrench);
 		Add<UI_Notifier>(Obj("Notifier"), "root_ToFind", "GroundUI");
 		Run();
 		Assert.NotNull(GameObject.Find("TutorialFr(Clone)"));
 		Assert.Null(GameObject.Find("Tutorial(Clone)"));
 		Assert.True(guideCamera.activeSelf);
+		Set(root, "prefab_Tutorial_fr", null);
+		root.Button_Tutorial();
+		Assert.NotNull(GameObject.Find("Tutorial(Clone)"));
 	}
 }

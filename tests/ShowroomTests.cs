@@ -181,6 +181,10 @@ public class ShowroomTests : SceneTest
 		Quaternion expected = EngineHost.attitude * new Quaternion(0f, 0f, 0.7071f, 0.7071f);
 		Near(expected * Vector3.forward, gyroCam.transform.localRotation * Vector3.forward);
 		Near(expected * Vector3.up, gyroCam.transform.localRotation * Vector3.up);
+		EngineHost.screenOrientation = ScreenOrientation.PortraitUpsideDown;
+		Add<REP_GyroCamera>(gyroCam = Obj("UpsideDownCam"));
+		Run();
+		Near(EngineHost.attitude * Vector3.forward, gyroCam.transform.localRotation * Vector3.forward);
 	}
 
 	[Fact]

@@ -259,6 +259,11 @@ namespace UnityEngine
 		{
 			if (obj.destroyed)
 				return;
+			if (!(obj is GameObject || obj is Component))
+			{
+				obj.destroyed = true;
+				return;
+			}
 			var go = obj as GameObject ?? ((Component)obj).gameObject;
 			List<Component> doomed = obj is GameObject
 				? Subtree(go).SelectMany(o => o.components).ToList()

@@ -171,6 +171,8 @@ namespace UnityEngine
 		}
 
 		public void Play() { isPlaying = true; }
+
+		public void Stop() { isPlaying = false; }
 	}
 
 	public class Material : Object
