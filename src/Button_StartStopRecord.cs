@@ -30,7 +30,7 @@ public class Button_StartStopRecord : MonoBehaviour {
 	/// The loop ends early if the countdown object is deactivated by unchecking. Otherwise, after
 	/// 10 ticks of at least one second each, it stops recording and unchecks the button itself.
 	/// </summary>
-	System.Collections.IEnumerator StartVideoCountdown(){
+	IEnumerator StartVideoCountdown(){
 		if(VideoStarted != null)
 			VideoStarted();
 

@@ -34,7 +34,7 @@ public class PreviewDisplay : MonoBehaviour {
 		
 		//Scaling based on uiRoot.activeHeight allows latest aspect ratios to fit, e.g. 16:9
 		//Ratio considers calculated width as well as height available from uiRoot
-		float imageRatio = root.activeHeight * 1f / (Screen.height * 1f);
+		float imageRatio = root.activeHeight * 1f / Screen.height;
 		float widthActive = Screen.width * imageRatio;
 		
 		Debug.Log("Active: " + root.activeHeight + " | Height: " + Screen.height + " | ActiveWidth: " + widthActive + " | Width: " + Screen.width);

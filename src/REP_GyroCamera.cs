@@ -58,8 +58,7 @@ public class REP_GyroCamera : MonoBehaviour
 		//update camera from gyroscope, convert from right hand to left hand coord
 		if (gyroAvailable) {
 			// Set as local rotation, so the parent's fixed base orientation still applies on top.
-			Quaternion camRot = gyro.attitude * rotationFix;
-			transform.localRotation = camRot;
+			transform.localRotation = gyro.attitude * rotationFix;
 			
 			transform.Translate(0,0,0, Space.Self);
 		}

@@ -17,8 +17,6 @@ public class UDTViewFinder : MonoBehaviour
 		// alpha left by HideViewFinder, so the next call makes the hashmarks visible again.
 		bool resetAlpha = !color.Equals(hashmarks[0].color) || colorChanged;
 
-		Color lastColor = hashmarks[0].color;
-
 		if (resetAlpha)
 		{
 			for (int i = 0; i < hashmarks.Length; ++i)

@@ -141,7 +141,7 @@ public class UI_ExperienceRoot : MonoBehaviour {
 	/// <summary>
 	/// Shows the guide once the UI closes, unless tracking returned meanwhile.
 	/// </summary>
-	private System.Collections.IEnumerator Wait_ForDismissedUI() {
+	private IEnumerator Wait_ForDismissedUI() {
 		coroutine_Started = true;
 		bool NOT_Tracking = true;
 

@@ -307,11 +307,11 @@ public class UI_PointCloudManager : UI_ExperienceRoot {
 			
 			//STORE UI ELEMENTS
 			
-			leftSprite = left_Arrow.transform.GetComponent<UISprite>() as UISprite;
-			rightSprite = right_Arrow.transform.GetComponent<UISprite>() as UISprite;
+			leftSprite = left_Arrow.transform.GetComponent<UISprite>();
+			rightSprite = right_Arrow.transform.GetComponent<UISprite>();
 			
-			leftAnchor = left_Arrow.transform.GetComponent<UIAnchor>() as UIAnchor;
-			rightAnchor = right_Arrow.transform.GetComponent<UIAnchor>() as UIAnchor;
+			leftAnchor = left_Arrow.transform.GetComponent<UIAnchor>();
+			rightAnchor = right_Arrow.transform.GetComponent<UIAnchor>();
 
 			UI_GyroGroup.SetActive(true);
 		}

@@ -11,8 +11,8 @@ public class UI_TutorialButton : MonoBehaviour {
 	/// </summary>
 	void OnPress(bool isPressed) {
 		if(!isPressed) {
-			string[] tok = transform.parent.transform.name.Split(new char[] { '_' }, 2);
-			print("pressed inst: " + transform.parent.transform.name);
+			string[] tok = transform.parent.name.Split(new char[] { '_' }, 2);
+			print("pressed inst: " + transform.parent.name);
 			tut_man.Jump_To_Instruction(Convert.ToInt32(tok[1])-1);
 		}
 	}

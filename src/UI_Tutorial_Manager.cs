@@ -44,7 +44,7 @@ public class UI_Tutorial_Manager : MonoBehaviour {
 			GameObject tut = GameObject.Find("PointCloudLogo");
 			if(tut != null) {
 				Debug.Log("Found");
-				TweenAlpha animation = tut.GetComponent<TweenAlpha>() as TweenAlpha;
+				TweenAlpha animation = tut.GetComponent<TweenAlpha>();
 				animation.enabled = true;
 				animation.Play(true);
 			}
@@ -93,7 +93,7 @@ public class UI_Tutorial_Manager : MonoBehaviour {
 	/// </summary>
 	public void Jump_To_Instruction(int instruct) {
 		if(instruct == currentInstruction) return;
-		bool isForward = instruct-currentInstruction > 0 ? true : false;
+		bool isForward = instruct-currentInstruction > 0;
 		
 		int numOfJump = Mathf.Abs(instruct - currentInstruction);
 		for(int i=0;i<numOfJump;i++) {
@@ -122,8 +122,8 @@ public class UI_Tutorial_Manager : MonoBehaviour {
 		//BECAUSE I KNOW HOW FOOKING STUPID IT IS TO USE MODULO
 		if(!UI_PointCloudManager.has_TutorialBeenDismissed && currentInstruction == _instructionsToSlide.Length) Close_Tutorial();
 		// Wrap in both directions, e.g. -1 becomes Length-1.
-		currentInstruction = currentInstruction == _instructionsToSlide.Length ? currentInstruction = 0 : currentInstruction;
-		currentInstruction = currentInstruction == -1 ? currentInstruction = _instructionsToSlide.Length-1 : currentInstruction;
+		currentInstruction = currentInstruction == _instructionsToSlide.Length ? 0 : currentInstruction;
+		currentInstruction = currentInstruction == -1 ? _instructionsToSlide.Length-1 : currentInstruction;
 		
 		slider_Counter[currentInstruction].isChecked = true;
 		
