@@ -30,10 +30,10 @@ public class CameraMotion : MonoBehaviour
 		// Puts a new "CameraMotion" object between the camera and its old parent, at the camera's
 		// position. Rotation written to _transform is then local to that object.
 		Transform parent = _transform.parent;
-		GameObject gmo = new GameObject("CameraMotion");
-		gmo.transform.position = this.transform.position;
-		_transform.parent = gmo.transform;
-		gmo.transform.parent = parent;
+		GameObject camParent = new GameObject("CameraMotion");
+		camParent.transform.position = this.transform.position;
+		_transform.parent = camParent.transform;
+		camParent.transform.parent = parent;
 
 		gyroAvailable = SystemInfo.supportsGyroscope;
 		gyro = Input.gyro;
@@ -88,15 +88,15 @@ public class CameraMotion : MonoBehaviour
     {
 		if(!gyroAvailable)
 		{
-			float delta1 = Time.deltaTime;
-			Vector3 euler1 = _transform.localEulerAngles;
+			float delta = Time.deltaTime;
+			Vector3 euler = _transform.localEulerAngles;
 
 			// Button deltas are scaled by one frame's deltaTime and then cleared. With 60 and a
 			// 0.02 s frame, one press turns 1.2 degrees. Pitch is kept within ±85.
-			euler1.x = ClampAngle(euler1.x + deltaXAngle * delta1 , -85,85);
-	        euler1.y += deltaYAngle * delta1;
+			euler.x = ClampAngle(euler.x + deltaXAngle * delta , -85,85);
+	        euler.y += deltaYAngle * delta;
 
-	        _transform.localEulerAngles = euler1;
+	        _transform.localEulerAngles = euler;
 	        deltaXAngle = deltaYAngle = 0.0f;
 		}
 		else if(gyro_Started)

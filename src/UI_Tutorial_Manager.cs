@@ -21,7 +21,7 @@ public class UI_Tutorial_Manager : MonoBehaviour {
 	//MOTION EQUATIONS
 	private Vector2 _centerPos = new Vector2(0f,		0f);
 	private Vector2 _leftPos = new Vector2(-2500f,	0f);
-	private Vector2 _rigthPos = new Vector2(2500f,	0f);
+	private Vector2 _rightPos = new Vector2(2500f,	0f);
 	
 	void Start () {
 
@@ -29,7 +29,7 @@ public class UI_Tutorial_Manager : MonoBehaviour {
 		if(!UI_PointCloudManager.has_TutorialBeenDismissed) _closeButton.SetActive(false);
 
 		// Only the first step indicator starts checked.
-		foreach(UICheckbox electron in slider_Counter) electron.isChecked = false;
+		foreach(UICheckbox checkbox in slider_Counter) checkbox.isChecked = false;
 		slider_Counter[0].isChecked = true;
 	}
 
@@ -109,7 +109,7 @@ public class UI_Tutorial_Manager : MonoBehaviour {
 		if(isForward) {
 			MoveSprite_FromTo(_instructionsToSlide[currentInstruction], _centerPos, _leftPos);
 		} else {
-			MoveSprite_FromTo(_instructionsToSlide[currentInstruction], _centerPos, _rigthPos);
+			MoveSprite_FromTo(_instructionsToSlide[currentInstruction], _centerPos, _rightPos);
 		}
 		
 		slider_Counter[currentInstruction].isChecked = false;
@@ -129,7 +129,7 @@ public class UI_Tutorial_Manager : MonoBehaviour {
 		
 		//PARALLAX DOWN
 		if(isForward) {
-			MoveSprite_FromTo(_instructionsToSlide[currentInstruction], _rigthPos, _centerPos);
+			MoveSprite_FromTo(_instructionsToSlide[currentInstruction], _rightPos, _centerPos);
 		} else {
 			MoveSprite_FromTo(_instructionsToSlide[currentInstruction], _leftPos, _centerPos);
 		}
