@@ -59,7 +59,7 @@ public class CameraMotion : MonoBehaviour
 			}
 			else
 			{
-				rotationFix = Quaternion.Euler(0.0f, 0.0f, 0.0f);
+				rotationFix = Quaternion.identity;
 			}
 		}
 	}

@@ -27,7 +27,7 @@ public class GameObject_LookUp: MonoBehaviour {
 	/// </summary>
 	void LateUpdate() {
 		if (gyroAvailable && !is_Gyro) {
-			Actual_Gravity = Vector3.up * -1;
+			Actual_Gravity = Vector3.down;
 			transform.LookAt(Camera.mainCamera.transform.position + Actual_Gravity);
 		} else if(gyroAvailable && is_Gyro) {
 			Actual_Gravity = gyro.gravity;

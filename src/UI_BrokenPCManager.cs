@@ -67,7 +67,7 @@ public class UI_BrokenPCManager : UI_ExperienceRoot {
 	private readonly string fr_text_step2 = "FR - MOVE DEVICE TOWARD VEHICLE";
 	private readonly string fr_text_step3 = "FR -DRAG AND PINCH THE GUIDE TO MATCH YOUR LORVITRA 3 THEN PRESS LOCK";
 
-	private Vector3 down = new Vector3(0f, -1f , 0f);
+	private Vector3 down = Vector3.down;
 
 	#endregion
 

@@ -75,7 +75,7 @@ public class UI_PointCloudManager : UI_ExperienceRoot {
 	private Vector3 _CurrentValue;
 	private bool gyroAvailable;
 	private Gyroscope gyro;
-	private readonly Vector3 down = new Vector3(0.0f, -1.0f, 0.0f);
+	private readonly Vector3 down = Vector3.down;
 
 	//POSITION FLAGS
 	private bool becameLevel;
